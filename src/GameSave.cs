@@ -349,7 +349,7 @@ public class GameSave : MonoBehaviour
     /// Builds a path from tr up to the child of "Panel", e.g. Panel/A/B/C gives "A/B/C". A direct
     /// child of "Panel" or a root returns empty unchanged.
     /// </summary>
-    public static string GetEntirePath(Transform tr, string empty)
+    public static string GetEntirePath(Transform tr, string empty = "")
     {
         if (tr.parent != null)
         {

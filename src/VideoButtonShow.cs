@@ -27,6 +27,13 @@ public class VideoButtonShow : MonoBehaviour
         // The first toggle happens showVideoBtnTime seconds after start.
         Invoke("videoBtnControl",showVideoBtnTime);
     }
+    /// <summary>
+    /// The video button takes clicks only while a rewarded video is ready.
+    /// </summary>
+    void CheckReadyOrNot()
+    {
+        videoBtn.interactable = Ads.AdvertisementManager.Instance.RewardVideoReady;
+    }
     public void videoBtnControl()
     {
         if (videoBtn.gameObject.activeSelf)

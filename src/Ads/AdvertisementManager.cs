@@ -90,7 +90,7 @@ namespace Ads
                 // right away.
                 return;
             }
-            else if (_st.AdDecisionMethod == AdLogicType.使用国内版逻辑)
+            else if (_st.AdDecisionMethod == AdLogicType.只使用国内版逻辑)
             {
                 InitSdk(true);
             }

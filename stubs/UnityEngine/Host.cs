@@ -118,7 +118,7 @@ namespace UnityEngine
                 {
                     invokes.Remove(i);
                 }
-                Call(i.owner, i.method);
+                Call(i.owner, i.method, true);
             }
             foreach (Coroutine co in coroutines.ToList())
             {
@@ -254,9 +254,13 @@ namespace UnityEngine
             return m;
         }
 
-        internal static void Call(Behaviour b, string name)
+        internal static void Call(Behaviour b, string name, bool invoked = false)
         {
             MethodInfo m = FindMethod(b.GetType(), name);
+            if (m == null && invoked)
+            {
+                Log("Error: Trying to Invoke method: " + b.GetType().Name + "." + name + " couldn't be called.", true);
+            }
             if (m != null)
             {
                 Guard(() =>

@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -95,6 +96,7 @@ namespace UnityEngine
             GameObject source = original is Component c ? c.gameObject : (GameObject)original;
             var map = new Dictionary<Object, Object>();
             GameObject copy = CopyHierarchy(source, map);
+            copy.name = source.name + "(Clone)";
             foreach (var pair in map)
             {
                 if (pair.Value is Component comp && !(comp is Transform))
@@ -208,9 +210,18 @@ namespace UnityEngine
             Delegate result = null;
             foreach (Delegate part in d.GetInvocationList())
             {
-                Delegate next = part.Target is Object o && map.TryGetValue(o, out Object m)
-                    ? Delegate.CreateDelegate(part.GetType(), m, part.Method)
-                    : part;
+                object target = part.Target;
+                if (target is Object o)
+                {
+                    target = map.TryGetValue(o, out Object m) ? m : o;
+                }
+                else if (target != null && target.GetType().IsDefined(typeof(CompilerGeneratedAttribute)))
+                {
+                    // A lambda's captured objects are remapped too, like a persistent call's target.
+                    target = Clone.Invoke(target, null);
+                    RemapFields(target, target.GetType(), map, 0);
+                }
+                Delegate next = target == part.Target ? part : Delegate.CreateDelegate(part.GetType(), target, part.Method);
                 result = Delegate.Combine(result, next);
             }
             return result;
