@@ -417,6 +417,7 @@ public static class Scenes
         for (int i = 1; i <= 2; i++)
         {
             GameObject hole = Pic("Y4CatHoleClick" + i, t);
+            hole.transform.localPosition = new Vector3(100 * i, 0, 0);
             hole.AddComponent<Animator>();
             GameObject toy = Pic("Y4ToyCatIn" + i, t, false);
             GameObject ball = Pic("Y4BallIn" + i, t, false);

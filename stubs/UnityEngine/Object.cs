@@ -196,7 +196,7 @@ namespace UnityEngine
                     return copy;
             }
             Type t = value.GetType();
-            if (!t.IsValueType && depth < 8 && t.IsSerializable)
+            if (!t.IsValueType && depth < 8 && (t.IsSerializable || t.IsDefined(typeof(CompilerGeneratedAttribute))))
             {
                 object copy = Clone.Invoke(value, null);
                 RemapFields(copy, t, map, depth + 1);
@@ -215,11 +215,10 @@ namespace UnityEngine
                 {
                     target = map.TryGetValue(o, out Object m) ? m : o;
                 }
-                else if (target != null && target.GetType().IsDefined(typeof(CompilerGeneratedAttribute)))
+                else if (target != null)
                 {
                     // A lambda's captured objects are remapped too, like a persistent call's target.
-                    target = Clone.Invoke(target, null);
-                    RemapFields(target, target.GetType(), map, 0);
+                    target = Remap(target, map, 0);
                 }
                 Delegate next = target == part.Target ? part : Delegate.CreateDelegate(part.GetType(), target, part.Method);
                 result = Delegate.Combine(result, next);
