@@ -277,7 +277,7 @@ public class LevelFlowTests
         Assert.Equal("Y1/Picture2", Play.Get<Image>("Mains/Y1/Safe/Picture1").sprite.name);
         Assert.NotNull(Play.Find("Mains/Y1/Safe"));
         Play.Click("Mains/Y1/Safe/SwitchButton");
-        Assert.Null(Play.Find("Mains/Y1/Safe"));
+        Assert.Null(PanelManager.mainRoot.Find("Y1/Safe"));
         Assert.NotNull(Play.Find("Mains/Y1/SafeOpen"));
         Assert.Contains("Mains/Y1/Safe", Play.Record(1).deletePath);
         Assert.Contains("Mains/Y1/SafeOpen", Play.Record(1).openPath);

@@ -255,16 +255,18 @@ public class RoomTests
         Host.Run(2.1f);
         Assert.Null(Play.Find("Mains/Y6/CopDia"));
 
-        Play.Level(6, () => Play.Evidence("Y6Information"));
+        Play.Level(6, () => Play.Evidence("Y6Information", "Y4DogNet"));
         Play.Click("Mains/Y6/Y6Cop");
         Assert.Null(Play.Find("Y6Report/Joke"));
+        Tools.ToolRoot.Find("Y4DogNet").gameObject.SetActive(false);
         Play.Select("Y6Information");
         Play.Click("Mains/Y6/Y6Cop");
         Host.Run(0.2f);
         Assert.NotNull(Play.Find("Mains/Y6/Y6Card"));
-        Assert.Equal("Y6Information2", Play.Icons());
+        Assert.Equal("Y4DogNet,Y6Information2", Play.Icons());
+        Assert.NotNull(Play.Find("ToolBar/Icons/Y4DogNet"));
         Assert.Equal("Evidence", Tools.ToolRoot.Find("Y6Information2").tag);
-        Assert.Equal(new[] { "Y6Information2" }, Play.Record(6).toolsHaving);
+        Assert.Equal(new[] { "Y4DogNet", "Y6Information2" }, Play.Record(6).toolsHaving);
     }
 
     [Fact]
