@@ -98,7 +98,8 @@ public class UiTests
     public void TheVideoButtonHidesAndComesBackAndPays()
     {
         Play.Level(1);
-        Host.Run(2, 0.1f);
+        Play.Get<Button>("VideoButton").interactable = false;
+        Host.Run(1.1f, 0.1f);
         Assert.True(Play.Get<Button>("VideoButton").interactable);
         Play.Click("VideoButton");
         Host.Run(0.2f);
