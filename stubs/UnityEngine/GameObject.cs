@@ -104,9 +104,19 @@ namespace UnityEngine
             var c = new T();
             FillSerialized(c, typeof(T), 0);
             c.Attach(this);
-            components.Add(c);
+            Add(c);
             Host.Refresh(this, c);
             return c;
+        }
+
+        /// <summary>Every behaviour is registered with the frame loop once, as it is attached.</summary>
+        internal void Add(Component c)
+        {
+            components.Add(c);
+            if (c is Behaviour b)
+            {
+                Host.behaviours.Add(b);
+            }
         }
 
         internal void OnDestroyed()

@@ -280,28 +280,19 @@ namespace UnityEngine
         /// </summary>
         internal static void Refresh(GameObject go, Component added = null)
         {
-            var list = new List<Behaviour>();
-            if (added != null)
-            {
-                if (added is Behaviour b)
-                {
-                    list.Add(b);
-                }
-            }
-            else
-            {
-                Collect(go.transform, list);
-            }
-            foreach (Behaviour b in list)
-            {
-                if (!behaviours.Contains(b))
-                {
-                    behaviours.Add(b);
-                }
-            }
+            // A scene or prefab being built wakes as a whole once it is done.
             if (loading > 0)
             {
                 return;
+            }
+            var list = new List<Behaviour>();
+            if (added == null)
+            {
+                Collect(go.transform, list);
+            }
+            else if (added is Behaviour b)
+            {
+                list.Add(b);
             }
             Wake(list);
         }

@@ -132,7 +132,7 @@ namespace UnityEngine
                 }
                 var clone = (Component)comp.MemberwiseClone();
                 clone.ResetEngineState(go);
-                go.components.Add(clone);
+                go.Add(clone);
                 map[comp] = clone;
             }
             foreach (Transform child in st.children)
