@@ -22,9 +22,7 @@ public class LevelFlowTests
     {
         Play.Level(1);
         Play.Pick("Y1Key");
-        Play.Click("Menu");
-        Play.Click("Level1");
-        Host.Run(0.2f);
+        Play.Again(1);
         Assert.Null(Play.Find("Mains/Y1/Y1Key"));
         Assert.Equal("Y1Key", Play.Icons());
         Assert.True(Steps.CheckStep("Y1Key"));
@@ -32,9 +30,7 @@ public class LevelFlowTests
         GameSave.instance.DeletData(1);
         Assert.Equal(string.Empty, PlayerPrefs.GetString("Y1"));
         Assert.False(Steps.CheckStep("Y1Key"));
-        Play.Click("Menu");
-        Play.Click("Level1");
-        Host.Run(0.2f);
+        Play.Again(1);
         Assert.NotNull(Play.Find("Mains/Y1/Y1Key"));
         Assert.Equal(string.Empty, Play.Icons());
         Play.NoErrors();
@@ -46,10 +42,7 @@ public class LevelFlowTests
         Play.Level(1);
         Play.Pick("Y1EvidenceMP3");
         Assert.True(Play.Find("Options/Mask2/Things/L1/F1").activeSelf);
-        Play.Click("Menu");
-        PlayerPrefs.SetInt("Y4Cat", 2);
-        Play.Click("Level4");
-        Host.Run(0.2f);
+        Play.Again(4, () => PlayerPrefs.SetInt("Y4Cat", 2));
         Assert.Equal(new[] { "Y1EvidenceMP3" }, GameSave.instance.df.evidences);
         Assert.Null(GameSave.instance.df.deletePath);
         Play.Pick("Y4DogNet");

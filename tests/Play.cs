@@ -24,6 +24,18 @@ static class Play
     public static void Level(int level, Action before = null)
     {
         Menu();
+        Enter(level, before);
+    }
+
+    /// <summary>Goes back to the menu and starts a level again, keeping the saves.</summary>
+    public static void Again(int level, Action before = null)
+    {
+        Click("Menu");
+        Enter(level, before);
+    }
+
+    static void Enter(int level, Action before)
+    {
         before?.Invoke();
         Click("Level" + level);
         Host.Run(0.2f);

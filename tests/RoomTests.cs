@@ -224,9 +224,7 @@ public class RoomTests
         Assert.Equal("Y1EvidenceMP3,Y3DogDaliyPaper,Y4DogNet", Play.Icons());
         Assert.Equal(6, PlayerPrefs.GetInt("CopLeft"));
 
-        Play.Click("Menu");
-        Play.Click("Level6");
-        Host.Run(0.2f);
+        Play.Again(6);
         Assert.Null(Play.Dialogue());
         Assert.Null(Play.Find("Mains/Y6/Y6CopMask"));
         Assert.Null(Play.Find("Mains/Y6/Y6Welcome"));
@@ -315,9 +313,8 @@ public class RoomTests
         Assert.Equal(5, GameStart.level);
         Assert.NotNull(Play.Find("Mains/Y5"));
 
-        Play.Click("Menu");
-        Play.Click("Level6");
-        Host.Run(0.3f);
+        Play.Again(6);
+        Host.Run(0.1f);
         Assert.True(Play.Get<Button>("Options/Mask2/Things/L5").interactable);
         Assert.Null(Play.Find("Mains/Y6/Y6BigMask"));
     }
