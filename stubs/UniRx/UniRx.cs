@@ -63,37 +63,7 @@ namespace UniRx
         /// <summary>Each notification is delivered in the next frame's work, in order.</summary>
         public static IObservable<T> ObserveOnMainThread<T>(this IObservable<T> source)
         {
-            return Rx.Create<T>(observer =>
-            {
-                bool live = true;
-                IDisposable upstream = System.ObservableExtensions.Subscribe(source,
-                    x => Host.Post(() =>
-                    {
-                        if (live)
-                        {
-                            observer.OnNext(x);
-                        }
-                    }),
-                    e => Host.Post(() =>
-                    {
-                        if (live)
-                        {
-                            observer.OnError(e);
-                        }
-                    }),
-                    () => Host.Post(() =>
-                    {
-                        if (live)
-                        {
-                            observer.OnCompleted();
-                        }
-                    }));
-                return Disposable.Create(() =>
-                {
-                    live = false;
-                    upstream.Dispose();
-                });
-            });
+            return Rx.ObserveOn(source, FrameScheduler.Instance);
         }
 
         /// <summary>The first value passes; later ones are dropped until dueTime of game time has passed.</summary>
