@@ -146,8 +146,9 @@ public static class Scenes
         Button("Menu", panel, ui.BackToMenu);
         GameObject video = Button("VideoButton", panel, () => { });
         Add<VideoButtonShow>(video, v => v.videoBtn = video.GetComponent<Button>());
-        Node("Volume", panel).AddComponent<Slider>();
-        panel.Find("Volume").gameObject.AddComponent<VolumeSet>();
+        GameObject volume = Node("Volume", panel);
+        volume.AddComponent<Slider>();
+        volume.AddComponent<VolumeSet>();
         Node("Bag2", panel).AddComponent<Y6Bag2Init>();
         Node("BegCheck", panel).AddComponent<Y6BegToPJ>();
 
