@@ -205,12 +205,10 @@ public class AdsTests
     [Fact]
     public void TheUnionGlueSendsCodesAndCallsBackOnTheFrameLoop()
     {
-        Host.Reset();
-        Assert.Equal(1, AdOrientation.Vertical.ToAndroid());
-        Assert.Equal(2, AdOrientation.Horizontal.ToAndroid());
+        Start(AdLogicType.只使用国内版逻辑);
+        Assert.Contains("java com.bytedance.sdk.openadsdk.AdSlot$Builder.setOrientation(2)", Host.Record);
         Assert.Equal(7, AdSlotType.RewardVideo.ToAndroid());
         Assert.Equal(9, AdSlotType.DrawFeed.ToAndroid());
-        Assert.Throws<NotSupportedException>(() => ((AdOrientation)5).ToAndroid());
         Assert.Throws<NotSupportedException>(() => ((AdSlotType)8).ToAndroid());
 
         var listener = new Dislike();

@@ -92,6 +92,7 @@ namespace ByteDance.Union
         public sealed class Builder
         {
             readonly AdSlot slot = new AdSlot();
+            readonly AndroidJavaObject builder = new AndroidJavaObject("com.bytedance.sdk.openadsdk.AdSlot$Builder");
 
             public Builder SetCodeId(string codeId)
             {
@@ -99,7 +100,7 @@ namespace ByteDance.Union
                 return this;
             }
 
-            // The other settings only shape the ad the real SDK picks, so they are not kept.
+            // These settings only shape the ad the real SDK picks, so they are not kept.
             public Builder SetSupportDeepLink(bool support)
             {
                 return this;
@@ -115,8 +116,10 @@ namespace ByteDance.Union
                 return this;
             }
 
+            // The orientation goes to the Java slot builder as the glue's Android code.
             public Builder SetOrientation(AdOrientation orientation)
             {
+                builder.Call("setOrientation", orientation.ToAndroid());
                 return this;
             }
 
