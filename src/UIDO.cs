@@ -199,7 +199,8 @@ public class UIDO : MonoBehaviour
 
     public void ClearData()
     {
-        // Purchase keys must be read before DeleteAll wipes them; each one is then rewritten as 6.
+        // Purchase keys must be read before DeleteAll wipes them and their list; each one is then
+        // rewritten as 6 and listed again, so a later clear keeps it too.
         string[] Buys = SaveBuy.instance.GetBuys();
 
         PlayerPrefs.DeleteAll();
@@ -207,6 +208,7 @@ public class UIDO : MonoBehaviour
         for(int i = 0;i<Buys.Length;i++)
         {
             PlayerPrefs.SetInt(Buys[i], 6);
+            SaveBuy.instance.Save(Buys[i]);
         }
 
         // Reloading scene 0 makes screens re-read the cleared prefs. If scene 0 is already active,

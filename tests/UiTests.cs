@@ -127,6 +127,9 @@ public class UiTests
         Assert.Equal(0, PlayerPrefs.GetInt("Counts"));
         Assert.Equal(6, PlayerPrefs.GetInt("HavePJ"));
         Assert.Equal(0, SceneManagerIndex());
+        Play.Click("Clear");
+        Play.Click("ClearDataPanel(Clone)/Yes");
+        Assert.Equal(6, PlayerPrefs.GetInt("HavePJ"));
 
         Play.Level(1);
         PlayerPrefs.SetInt("HavePJ", 6);
