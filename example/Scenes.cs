@@ -152,7 +152,7 @@ public static class Scenes
         Node("Bag2", panel).AddComponent<Y6Bag2Init>();
         Node("BegCheck", panel).AddComponent<Y6BegToPJ>();
 
-        GameObject report = Node("Y6Report", panel);
+        GameObject report = Node("Y6Report", panel, false);
         var y6Report = report.AddComponent<Y6Report>();
         Pic("BG", report.transform);
         for (int i = 1; i <= 4; i++)

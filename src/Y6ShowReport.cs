@@ -57,17 +57,16 @@ public class Y6ShowReport : MonoBehaviour, IPointerClickHandler
             }
             else
             {
-                // This lookup finds only active objects, so the report must be active under that
-                // exact path or nothing opens.
-                var y6Report = GameObject.Find("/Canvas/Panel/Y6Report");
+                // Transform.Find also finds hidden children, so the hidden report opens here.
+                var y6Report = PanelManager.GetInstance().panel.Find("Y6Report");
                 if (y6Report != null)
                 {
-                    y6Report.SetActive(true);
+                    y6Report.gameObject.SetActive(true);
                     // Without "Y3Photo1" the joke option is hidden, so it only appears once that
                     // evidence has been collected.
                     if (!Y6LevelPassManager.HaveEvidence("Y3Photo1"))
                     {
-                        var joke = y6Report.transform.Find("Joke");
+                        var joke = y6Report.Find("Joke");
                         if (joke != null)
                         {
                             joke.gameObject.SetActive(false);

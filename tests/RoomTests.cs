@@ -254,8 +254,18 @@ public class RoomTests
         Assert.Null(Play.Find("Mains/Y6/CopDia"));
 
         Play.Level(6, () => Play.Evidence("Y6Information", "Y4DogNet"));
+        Assert.Null(Play.Find("Y6Report"));
         Play.Click("Mains/Y6/Y6Cop");
+        Assert.NotNull(Play.Find("Y6Report/Man1"));
         Assert.Null(Play.Find("Y6Report/Joke"));
+        Play.Click("Y6Report/Man1");
+        Assert.Null(Play.Find("Y6Report"));
+        Assert.Null(Play.Dialogue());
+        Play.Click("Lose2(Clone)");
+        Host.Run(0.5f);
+        Assert.Null(Play.Find("Lose2(Clone)"));
+        Play.Click("Mains/Y6/Y6Cop");
+        Assert.NotNull(Play.Find("Y6Report/Man1"));
         Tools.ToolRoot.Find("Y4DogNet").gameObject.SetActive(false);
         Play.Select("Y6Information");
         Play.Click("Mains/Y6/Y6Cop");
@@ -268,9 +278,10 @@ public class RoomTests
     }
 
     [Fact]
-    public void AccusingTheRightManCatchesTheThiefAndAWrongOneLoses()
+    public void AccusingTheRightManCatchesTheThief()
     {
-        Play.Level(6);
+        Play.Level(6, () => Play.Evidence("Y6Information"));
+        Play.Click("Mains/Y6/Y6Cop");
         Play.Click("Y6Report/Man3");
         Assert.Null(Play.Find("Y6Report"));
         Assert.Contains("Mains/Y6/Y6BigMask", Play.Record(6).deletePath);
@@ -279,17 +290,13 @@ public class RoomTests
         Play.EndDialogue();
         Assert.Null(Room("Y6/Y6BigMask"));
         Assert.True(Play.Find("Catch(Clone)").activeSelf);
-
-        Play.Level(6);
-        Play.Click("Y6Report/Man1");
-        Assert.NotNull(Play.Find("Lose2(Clone)"));
-        Assert.Null(Play.Dialogue());
     }
 
     [Fact]
     public void TheRightJokeOpensLevelFiveAndAWrongOneDoesNot()
     {
-        Play.Level(6, () => Play.Evidence("Y3Photo1"));
+        Play.Level(6, () => Play.Evidence("Y3Photo1", "Y6Information"));
+        Play.Click("Mains/Y6/Y6Cop");
         Play.Click("Y6Report/Joke");
         Host.Frame();
         Assert.Equal("Me:\nLet me tell you a joke.", Play.DialogueText());
