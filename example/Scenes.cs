@@ -446,7 +446,9 @@ public static class Scenes
         return y4;
     }
 
-    /// <summary>Room 5: the lamp switch and the win that closes the room.</summary>
+    /// <summary>
+    /// Room 5: the lamp switch; with the hand lamp taken, a click on the thief wins and closes the room.
+    /// </summary>
     static GameObject BuildY5()
     {
         GameObject y5 = Node("Y5", null);
@@ -460,7 +462,14 @@ public static class Scenes
             s.nightBG = night;
             s.handLamp = lamp;
         });
-        Add<Y5CloseScenes>(Node("Y5Win", t, false), w => w.close = lampSwitch);
+        GameObject thief = Pic("Y5Thief", t);
+        GameObject win = Node("Y5Win", t, false);
+        Add<Y5CloseScenes>(win, w => w.close = thief);
+        Add<Put>(thief, p =>
+        {
+            p.Step_Need.Add("Y5HandLamp");
+            p.ShowTars.Add(win);
+        });
         return y5;
     }
 

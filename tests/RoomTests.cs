@@ -178,16 +178,23 @@ public class RoomTests
     public void WinningRoomFiveClosesItAndPassesTheLevel()
     {
         Play.Level(5);
-        Assert.False(Y6LevelPassManager.FinishLevel(5));
-        Room("Y5/Y5Win").gameObject.SetActive(true);
+        Play.Click("Mains/Y5/Y5Thief");
         Host.Frame();
-        Assert.Null(Play.Find("Mains/Y5/Y5Switch"));
+        Assert.Null(Play.Find("Catch(Clone)"));
+        Assert.False(Y6LevelPassManager.FinishLevel(5));
+        Play.Pick("Y5HandLampItem");
+        Play.Click("Mains/Y5/Y5Thief");
+        Host.Frame();
+        Assert.Null(Play.Find("Mains/Y5/Y5Thief"));
         Assert.NotNull(Play.Find("Catch(Clone)"));
-        Assert.True(Y6LevelPassManager.FinishLevel(5));
+        Assert.Equal(6, PlayerPrefs.GetInt("Level5Pass"));
         Host.Run(0.5f);
         Play.Click("Catch(Clone)");
         Host.Run(0.5f);
         Assert.Null(Play.Find("Catch(Clone)"));
+        Play.Again(6);
+        Assert.True(Y6LevelPassManager.FinishLevel(5));
+        Play.NoErrors();
     }
 
     [Fact]
