@@ -109,7 +109,7 @@ public static class Scenes
                 g.vagueMains.Add(Resources.Load<Sprite>("VagueMain/Y" + i));
             }
         });
-        managers.AddComponent<GameSave>();
+        var save = managers.AddComponent<GameSave>();
         Add<PJSwitch>(managers, p => p.open = true);
         managers.AddComponent<EachSecondsDo>();
         AddAds(managers);
@@ -128,6 +128,9 @@ public static class Scenes
             int level = i;
             GameObject l = Button("L" + level, things, () => ui.PlayGame(level));
             Pic("F" + level, l.transform, false);
+            // ReStart: one button, two listeners, clears the level's save and starts it again.
+            GameObject restart = Button("ReStart", l.transform, () => save.DeletData(level));
+            restart.GetComponent<Button>().onClick.AddListener(() => ui.PlayGame(level));
             // The hall opens level 5 once its joke is solved.
             l.GetComponent<Button>().interactable = level != 5;
         }
@@ -138,7 +141,10 @@ public static class Scenes
         GameObject usingRoot = Node("Using", panel, false);
         Pic("OpeningTool", Button("BG", usingRoot.transform, ui.CloseUsing).transform);
         Node("Shop", panel, false);
-        Button("Close", Node("Tips", panel, false).transform, ui.CloseTips);
+        GameObject tips = Node("Tips", panel, false);
+        Button("Close", tips.transform, ui.CloseTips);
+        Button("Video", tips.transform, ui.WatchUnityAD);
+        Button("TipsButton", panel, () => ui.ShowByScale(tips));
         Button("BackToMain", panel, ui.BackToMain, false);
         var gold = panel.gameObject.AddComponent<GetCreateGold>();
         Button("Coins", panel, gold.ShowCreateGoldPanel);
@@ -228,10 +234,17 @@ public static class Scenes
 
     static void RegisterPrefabs()
     {
-        foreach (string name in new[] { "Catch", "Lose1", "Lose2", "ChooseWrong", "BegToPJ", "BackToMenuChoose", "AboutMe" })
+        foreach (string name in new[] { "Catch", "Lose1", "Lose2", "ChooseWrong", "BegToPJ", "BackToMenuChoose" })
         {
             Popup(name);
         }
+        Host.RegisterPrefab("AboutMe", () =>
+        {
+            GameObject go = Pic("AboutMe", null);
+            Add<Y6ClickClose>(go, c => c.tr = go.transform);
+            Button("Close", go.transform, go.AddComponent<UIDO>().CloseMyself);
+            return go;
+        });
         Host.RegisterPrefab("Em", () =>
         {
             GameObject em = Pic("Em", null);
@@ -346,10 +359,12 @@ public static class Scenes
         Item("Y2MapPiece1", t, PickUpTool.ToolType.CanOpen).combineName = "Y2Map";
         Item("Y2MapPiece2", t, PickUpTool.ToolType.CanOpen).combineName = "Y2Map";
         GameObject ruler = Pic("RulerPlace", t);
+        GameObject rulerPlaced = Pic("RulerPlaced", t, false);
         Add<Put>(ruler, p =>
         {
             p.UsingName = "Y2Ruler";
             p.Step_Add = "Y2RulerUsed";
+            p.ShowTars.Add(rulerPlaced);
         });
         GameObject paper = Pic("Paper", t);
         Add<Y2Writing>(paper, w =>

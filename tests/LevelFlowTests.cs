@@ -22,17 +22,19 @@ public class LevelFlowTests
     {
         Play.Level(1);
         Play.Pick("Y1Key");
+        Play.Pick("Y1EvidenceMP3");
         Play.Again(1);
         Assert.Null(Play.Find("Mains/Y1/Y1Key"));
-        Assert.Equal("Y1Key", Play.Icons());
+        Assert.Equal("Y1Key,Y1EvidenceMP3", Play.Icons());
         Assert.True(Steps.CheckStep("Y1Key"));
 
-        GameSave.instance.DeletData(1);
-        Assert.Equal(string.Empty, PlayerPrefs.GetString("Y1"));
-        Assert.False(Steps.CheckStep("Y1Key"));
-        Play.Again(1);
+        Assert.True(Play.Click("Options/Mask2/Things/L1/ReStart"));
+        Host.Run(0.2f);
+        Assert.Equal(1, GameStart.level);
         Assert.NotNull(Play.Find("Mains/Y1/Y1Key"));
         Assert.Equal(string.Empty, Play.Icons());
+        Assert.False(Steps.CheckStep("Y1Key"));
+        Assert.Equal(new[] { "Y1EvidenceMP3" }, GameSave.instance.df.evidences);
         Play.NoErrors();
     }
 
@@ -47,9 +49,10 @@ public class LevelFlowTests
         Assert.Null(GameSave.instance.df.deletePath);
         Play.Pick("Y4DogNet");
 
-        GameSave.instance.DeletData(4);
+        Play.Click("Options/Mask2/Things/L4/ReStart");
+        Host.Run(0.2f);
         Assert.Equal(0, PlayerPrefs.GetInt("Y4Cat"));
-        Assert.Equal(string.Empty, PlayerPrefs.GetString("Y4"));
+        Assert.NotNull(Play.Find("Mains/Y4/Y4DogNet"));
         Assert.Contains("Y4DogNet", JsonUtility.FromJson<DataForSave>(PlayerPrefs.GetString("Evidences")).evidences);
     }
 

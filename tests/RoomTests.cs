@@ -45,6 +45,10 @@ public class RoomTests
         Play.Pick("Y2Ruler");
         Play.Select("Y2Ruler");
         Play.Click("Mains/Y2/RulerPlace");
+        Host.Run(1.1f);
+        Play.Again(2);
+        Assert.Equal(string.Empty, Play.Icons());
+        Assert.NotNull(Play.Find("Mains/Y2/RulerPlaced"));
         Play.Pick("Y2Pencil");
         Play.Select("Y2Pencil");
         Play.Click("Mains/Y2/Paper");

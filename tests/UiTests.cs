@@ -110,7 +110,8 @@ public class UiTests
         Assert.NotNull(Play.Find("VideoButton"));
         Assert.Equal(0, Play.Find("VideoButton").transform.localPosition.y, 3);
 
-        Play.Get<UIDO>("/Canvas/Panel").WatchUnityAD();
+        Play.Click("TipsButton");
+        Play.Click("Tips/Video");
         Host.Run(0.2f);
         Assert.Equal(6, PlayerPrefs.GetInt("Counts"));
     }
@@ -153,11 +154,13 @@ public class UiTests
         Assert.Contains(Host.Record, r => r.StartsWith("OpenURL https://itunes.apple.com/cn/developer/"));
         Play.Click("About");
         Assert.NotNull(Play.Find("AboutMe(Clone)"));
+        Play.Click("AboutMe(Clone)/Close");
+        Assert.Null(Play.Find("AboutMe(Clone)"));
 
         Play.Level(1);
         var ui = Play.Get<UIDO>("/Canvas/Panel");
-        PanelManager.GetInstance().tipsRoot.gameObject.SetActive(true);
-        Play.Click("Tips/Close");
+        Play.Click("TipsButton");
+        Assert.True(Play.Click("Tips/Close"));
         Assert.Null(Play.Find("Tips"));
 
         Transform sub = Scenes.Node("Y1Closet", Play.Find("Secondary").transform).transform;
