@@ -213,12 +213,13 @@ public static class Scenes
 
     // ---- prefabs ----
 
-    static void Popup(string name)
+    static void Popup(string name, Action<GameObject> setup = null)
     {
         Host.RegisterPrefab(name, () =>
         {
             GameObject go = Pic(name, null);
             Add<Y6ClickClose>(go, c => c.tr = go.transform);
+            setup?.Invoke(go);
             return go;
         });
     }
@@ -238,13 +239,7 @@ public static class Scenes
         {
             Popup(name);
         }
-        Host.RegisterPrefab("AboutMe", () =>
-        {
-            GameObject go = Pic("AboutMe", null);
-            Add<Y6ClickClose>(go, c => c.tr = go.transform);
-            Button("Close", go.transform, go.AddComponent<UIDO>().CloseMyself);
-            return go;
-        });
+        Popup("AboutMe", go => Button("Close", go.transform, go.AddComponent<UIDO>().CloseMyself));
         Host.RegisterPrefab("Em", () =>
         {
             GameObject em = Pic("Em", null);
