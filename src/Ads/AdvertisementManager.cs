@@ -143,9 +143,15 @@ namespace Ads
                     {
                         ShowLog("interstitial control passed");
 
-                        // First throws if no network in the list is ready at this moment, and the
-                        // dictionary lookup throws for a listed type that never reported back.
-                        var type = _logic.AdTypeLogic_Interstitial.First(n => _adBasicFuncDic[n]._InterstitialReadyFunc.Invoke());
+                        // Readiness may have dropped since the request, so it is asked again here;
+                        // a throw would end this subscription for the rest of the session. Listed
+                        // types that never reported back are skipped.
+                        if (!InterstitialReady)
+                        {
+                            ShowLog("interstitial not ready");
+                            return;
+                        }
+                        var type = _logic.AdTypeLogic_Interstitial.First(n => _adBasicFuncDic.ContainsKey(n) && _adBasicFuncDic[n]._InterstitialReadyFunc.Invoke());
                         ShowLog($"show {type.ToString()} interstitial");
                         _adBasicFuncDic[type]._ShowInterstitialAction.Invoke();
                     });
@@ -169,7 +175,11 @@ namespace Ads
                     }
                 });
 
-                ShowBanner();
+                // A lock added before this subscription fired no count change, so it is read here.
+                if (BannerLock.Count == 0)
+                {
+                    ShowBanner();
+                }
 
                 // Reacts once, when removal first becomes true, and tells other components such as
                 // the extra banner to hide.
@@ -230,8 +240,9 @@ namespace Ads
             {
                 if(BannerReady)
                 {
-                    // Line-up order is the priority: the first ready network in the list wins.
-                    var type = _logic.AdTypeLogic_Banner.First(n => _adBasicFuncDic[n]._BannerReadyFunc.Invoke());
+                    // Line-up order is the priority: the first ready network in the list wins, and
+                    // a listed network that never reported back is skipped.
+                    var type = _logic.AdTypeLogic_Banner.First(n => _adBasicFuncDic.ContainsKey(n) && _adBasicFuncDic[n]._BannerReadyFunc.Invoke());
 
                     ShowLog($"show {type.ToString()} banner");
                     _adBasicFuncDic[type]._ShowBannerAction.Invoke();
@@ -307,7 +318,7 @@ namespace Ads
                 }
                 else
                 {
-                    var type = _logic.AdTypeLogic_Interstitial.First(n => _adBasicFuncDic[n]._InterstitialReadyFunc.Invoke());
+                    var type = _logic.AdTypeLogic_Interstitial.First(n => _adBasicFuncDic.ContainsKey(n) && _adBasicFuncDic[n]._InterstitialReadyFunc.Invoke());
 
                     ShowLog($"show {type.ToString()} interstitial");
                     _adBasicFuncDic[type]._ShowInterstitialAction.Invoke();
@@ -332,7 +343,7 @@ namespace Ads
                     .Take(1)
                     .Subscribe(_ => RewardCallback?.Invoke());
 
-                var type = _logic.AdTypeLogic_RewardVideo.First(n => _adBasicFuncDic[n]._RewardVideoReadyFunc.Invoke());
+                var type = _logic.AdTypeLogic_RewardVideo.First(n => _adBasicFuncDic.ContainsKey(n) && _adBasicFuncDic[n]._RewardVideoReadyFunc.Invoke());
 
                 ShowLog($"show {type.ToString()} reward video");
                 _adBasicFuncDic[type]._ShowRewardVideoAction.Invoke();

@@ -138,7 +138,7 @@ namespace Ads
                                 _adm.RemoveBannerLock(GetInstanceID());
                             }
                         }
-                    });
+                    }).AddTo(this);
             }
         }
 

@@ -298,7 +298,10 @@ namespace Ads
             public void OnRewardVerify(bool rewardVerify, int rewardAmount, string rewardName)
             {
                 AdvertisementManager.ShowLog("ToutiaoOnRewardVideoReward");
-                MessageBroker.Default.Publish(new GetRewardMessage());
+                if (rewardVerify)
+                {
+                    MessageBroker.Default.Publish(new GetRewardMessage());
+                }
             }
         }
         #endregion
