@@ -16,13 +16,17 @@ public class EachSecondsDo : MonoBehaviour
     private float seconds3;
     private float seconds5;
 
+    private void Start()
+    {
+        // Idle time counts from when this component starts, not from the game's startup.
+        seconds3 = seconds5 = Time.time;
+    }
+
     private void Update()
     {
         // Any mouse press or touch resets both timers, so idle hints only fire after a real pause.
         if (Input.GetMouseButtonDown(0) || Input.touchCount > 0)
         {
-            // Both timers start at 0 and Time.time counts from startup, so without input the first
-            // calls come after just over 3 and 5 seconds.
             seconds3 = seconds5 = Time.time;
             return;
         }

@@ -98,8 +98,8 @@ public class PickUpTool : MonoBehaviour, IPointerClickHandler
                 return;
             }
         }
-        // Kept before reparenting so CloseSceneLoad can count the siblings left in the original
-        // container.
+        // Kept before reparenting so the closeUsingCount checks can count the siblings left in the
+        // original container.
         rawParent = transform.parent;
         SoundsManager.PlaySound_Pick();
         GetComponent<Image>().raycastTarget = false;
@@ -114,7 +114,8 @@ public class PickUpTool : MonoBehaviour, IPointerClickHandler
         finish = true;
         // The save path is taken before SetParent, while the transform still sits at its scene
         // location.
-        GameSave.instance.SaveDeletePath(GameSave.GetEntirePath(transform, string.Empty));
+        string scenePath = GameSave.GetEntirePath(transform, string.Empty);
+        GameSave.instance.SaveDeletePath(scenePath);
         // Reparented to the top panel so the flight draws above the scene and is not clipped by
         // it.
         transform.SetParent(PanelManager.GetInstance().panel);
@@ -142,15 +143,15 @@ public class PickUpTool : MonoBehaviour, IPointerClickHandler
                     {
                         if (closeUsingCount >= 0)
                         {
-                            // Parent is the panel after reparenting, so this counts children of
-                            // the panel rather than of the original container.
-                            if (transform.parent.childCount == closeUsingCount + 1)
+                            // Counts the siblings left in the original container, which this item
+                            // has already left.
+                            if (rawParent.childCount == closeUsingCount)
                             {
                                 PanelManager.UnLoadUsingTools();
                             }
                             else
                             {
-                                Debug.Log(transform.parent.childCount);
+                                Debug.Log(rawParent.childCount);
                             }
                         }
                         else
@@ -171,8 +172,9 @@ public class PickUpTool : MonoBehaviour, IPointerClickHandler
                         GameSave.instance.SaveOpenPath(GameSave.GetEntirePath(open.transform, string.Empty));
                     }
 
-                    // Destroying here triggers OnDisable, which runs DestoryTool and
-                    // CloseSceneLoad a second time with finish set.
+                    // Both steps have run, so the OnDisable that destroying triggers must not run
+                    // them a second time.
+                    finish = false;
                     Destroy(gameObject);
                 });
             });
@@ -203,7 +205,7 @@ public class PickUpTool : MonoBehaviour, IPointerClickHandler
                     {
                         if (closeUsingCount >= 0)
                         {
-                            if (transform.parent.childCount == closeUsingCount + 1)
+                            if (rawParent.childCount == closeUsingCount)
                             {
                                 PanelManager.UnLoadUsingTools();
                             }
@@ -226,6 +228,7 @@ public class PickUpTool : MonoBehaviour, IPointerClickHandler
                         open.SetActive(true);
                     }
 
+                    finish = false;
                     Destroy(_realTool.gameObject);
                     Destroy(this.gameObject);
                 });
@@ -258,7 +261,7 @@ public class PickUpTool : MonoBehaviour, IPointerClickHandler
                 Tools.InitTools(name, SpriteName, string.Empty, UseTimes, combineName);
             }
             GameSave.instance.SaveTools();
-            GameSave.instance.SaveDeletePath(GameSave.GetEntirePath(transform, string.Empty));
+            GameSave.instance.SaveDeletePath(scenePath);
             Debug.Log("Save_Tool");
         }
         else
@@ -343,8 +346,8 @@ public class PickUpTool : MonoBehaviour, IPointerClickHandler
     }
 
     /// <summary>
-    /// With closeUsingCount at zero or above, the named tools go only when the parent holds exactly
-    /// closeUsingCount + 1 children.
+    /// With closeUsingCount at zero or above, the named tools go only when exactly closeUsingCount
+    /// children are left in the original container.
     /// </summary>
     void DestoryTool()
     {
@@ -352,7 +355,7 @@ public class PickUpTool : MonoBehaviour, IPointerClickHandler
         {
             if (closeUsingCount >= 0)
             {
-                if (transform.parent.childCount == closeUsingCount + 1)
+                if (rawParent.childCount == closeUsingCount)
                 {
                     Transform deleteTar = Tools.ToolRoot.Find(DestoryToolName);
                     if (deleteTar != null)
@@ -375,7 +378,7 @@ public class PickUpTool : MonoBehaviour, IPointerClickHandler
         {
             if (closeUsingCount >= 0)
             {
-                if (transform.parent.childCount == closeUsingCount + 1)
+                if (rawParent.childCount == closeUsingCount)
                 {
                     Transform deleteTar = Tools.ToolRoot.Find(destoryToolName2);
                     if (deleteTar != null)
@@ -401,8 +404,7 @@ public class PickUpTool : MonoBehaviour, IPointerClickHandler
         {
             if (closeUsingCount >= 0)
             {
-                // Compares against rawParent without the +1 used elsewhere, because this item has
-                // already left that parent.
+                // Compares against rawParent, which this item has already left.
                 if (rawParent.childCount == closeUsingCount)
                 {
                     Debug.Log("closeScene2");
@@ -459,8 +461,8 @@ public class PickUpTool : MonoBehaviour, IPointerClickHandler
     }
 
     /// <summary>
-    /// Replays the consume and close logic if the object is disabled or destroyed after pickup has
-    /// begun.
+    /// Runs the consume and close logic if the object is disabled or destroyed after pickup has
+    /// begun and before the flight has run it.
     /// </summary>
     void OnDisable()
     {

@@ -97,9 +97,8 @@ public class Put : MonoBehaviour, IPointerClickHandler
 
             if (!string.IsNullOrEmpty(FinalOpenInScenePath))
             {
-                // Unlike the save path, the lookup is not prefixed with SceneName, so this field
-                // holds a path relative to mainRoot.
-                Transform tar = PanelManager.mainRoot.Find(FinalOpenInScenePath);
+                // Like the save path, the lookup is prefixed with SceneName.
+                Transform tar = PanelManager.mainRoot.Find(SceneName + "/" + FinalOpenInScenePath);
                 if (tar != null)
                 {
                     tar.gameObject.SetActive(true);
@@ -110,7 +109,7 @@ public class Put : MonoBehaviour, IPointerClickHandler
 
             if (!string.IsNullOrEmpty(FinalCloseInScenePath))
             {
-                Transform tar = PanelManager.mainRoot.Find(FinalCloseInScenePath);
+                Transform tar = PanelManager.mainRoot.Find(SceneName + "/" + FinalCloseInScenePath);
                 if (tar != null)
                 {
                     Destroy(tar.gameObject);

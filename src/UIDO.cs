@@ -221,9 +221,11 @@ public class UIDO : MonoBehaviour
 
     public void ClearDataCon()
     {
-        // Reuses an existing panel. Otherwise it loads one from Resources, and false keeps the
-        // prefab's local layout under /Canvas/Panel.
-        GameObject go = GameObject.Find("/Canvas/Panel/ClearDataPanel");
+        // Reuses an existing panel, hidden or not, under the name Instantiate gives its copy.
+        // Otherwise it loads one from Resources, and false keeps the prefab's local layout under
+        // /Canvas/Panel.
+        Transform found = GameObject.Find("/Canvas/Panel").transform.Find("ClearDataPanel(Clone)");
+        GameObject go = found != null ? found.gameObject : null;
 
         if (go == null)
         {

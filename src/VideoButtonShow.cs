@@ -43,9 +43,8 @@ public class VideoButtonShow : MonoBehaviour
             videoBtn.transform.DOLocalMoveY(100, 0.3f).SetEase(Ease.InBack).OnKill(delegate
             {
                 videoBtn.gameObject.SetActive(false);
-                // CancelInvoke with no arguments also stops the CheckReadyOrNot repeat started in
-                // Start.
-                CancelInvoke();
+                // Only the toggle is cancelled; the CheckReadyOrNot repeat started in Start goes on.
+                CancelInvoke("videoBtnControl");
                 Invoke("videoBtnControl", showVideoBtnTime);
             });
 
@@ -55,7 +54,7 @@ public class VideoButtonShow : MonoBehaviour
             videoBtn.gameObject.SetActive(true);
             videoBtn.transform.DOLocalMoveY(0, 0.3f).SetEase(Ease.OutBack).OnKill(delegate
             {
-                CancelInvoke();
+                CancelInvoke("videoBtnControl");
                 Invoke("videoBtnControl", hideVideoBtnTime);
             });
         }

@@ -84,9 +84,9 @@ public class Y4MouseHole : MonoBehaviour, IPointerClickHandler
     public void GetPaper()/*打中老鼠得到老鼠身上的纸*/
     {
         // The paper is re-parented to this hole so it moves with the animation. Its original path
-        // is saved as deleted.
-        paper.transform.SetParent(transform);
+        // is saved as deleted, so it is read first.
         GameSave.instance.SaveDeletePath(GameSave.GetEntirePath(paper.transform));
+        paper.transform.SetParent(transform);
     }
     public void ThrowOutPaper()/*纸扔到桌上*/
     {

@@ -37,10 +37,10 @@ public class Y5ClickSwitchLamp : MonoBehaviour,IPointerClickHandler
                 night.DOFade(0, .3f).OnKill(() => { lighting = true;nightBG.SetActive(false); });
                 if (lamp != null) lamp.DOFade(0,.3f);
                 // After the hand lamp step, switching the light off is final. The switch and the
-                // night overlay are removed and saved as deleted.
+                // night overlay are removed and saved as deleted; the overlay once its fade ends.
                 if (Steps.CheckStep("Y5HandLamp"))/*可以关灯后就不让开了*/
                 {
-                    Destroy(gameObject);Destroy(nightBG);
+                    Destroy(gameObject);Destroy(nightBG, .3f);
                     GameSave.instance.SaveDeletePath(GameSave.GetEntirePath(gameObject.transform));
                     GameSave.instance.SaveDeletePath(GameSave.GetEntirePath(nightBG.transform));
                 }

@@ -138,6 +138,23 @@ public class LevelFlowTests
     }
 
     [Fact]
+    public void TheLastItemOfItsContainerSpendsTheHeldToolAndClosesItsView()
+    {
+        Play.Level(1);
+        Play.Pick("Y1Key");
+        Play.Select("Y1Key");
+        Host.Run(0.7f);
+        var mp3 = Play.Get<PickUpTool>("Mains/Y1/Y1EvidenceMP3");
+        mp3.DestoryToolName = "Y1Key";
+        mp3.CloseUsing = true;
+        mp3.closeUsingCount = PanelManager.mainRoot.Find("Y1").childCount - 1;
+        Play.Pick("Y1EvidenceMP3");
+        Assert.Equal("Y1EvidenceMP3", Play.Icons());
+        Assert.Null(Play.Find("Using"));
+        Play.NoErrors();
+    }
+
+    [Fact]
     public void SelectAnItemAndViewIt()
     {
         Play.Level(1);
@@ -234,14 +251,18 @@ public class LevelFlowTests
         put.HideTars.Clear();
         Play.Pick("Y1Key");
         Tools.ToolRoot.Find("Y1Key").GetComponent<ClickOnTools>().SetUseTimes(2);
+        put.FinalOpenInScenePath = "SafeOpen";
+        put.FinalCloseInScenePath = "Safe";
         Play.Select("Y1Key");
         Play.Click("Mains/Y1/Door");
+        Assert.NotNull(Play.Find("Mains/Y1/SafeOpen"));
+        Assert.Null(PanelManager.mainRoot.Find("Y1/Safe"));
         Assert.True(Play.Get<Image>("Mains/Y1/Door").raycastTarget);
         Assert.Equal("Y1Key", Play.Icons());
         Assert.Equal(1, Tools.ToolRoot.Find("Y1Key").GetComponent<ClickOnTools>().useTimes);
         Host.Run(2.5f);
         Assert.Null(PanelManager.mainRoot.Find("Y1/DoorOpen"));
-        Assert.Empty(Play.Record(1).openPath);
+        Assert.Equal(new[] { "Mains/Y1/SafeOpen" }, Play.Record(1).openPath);
     }
 
     [Fact]

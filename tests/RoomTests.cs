@@ -149,6 +149,8 @@ public class RoomTests
             Host.Record.Where(r => r.StartsWith("Animator")).ToArray());
         Assert.Contains("Mains/Y4/Loads/Y4Num39PaperClick", Play.Record(4).openPath);
         Assert.Contains("Mains/Y4/Y4Num39", Play.Record(4).deletePath);
+        hole1.GetPaper();
+        Assert.Contains("Mains/Y4/Y4Mouse/Y4MousePaper", Play.Record(4).deletePath);
 
         Play.Level(4, () => PlayerPrefs.SetInt("Y4Cat", 2));
         Assert.False(Play.Get<Animator>("Mains/Y4/Y4Cat").enabled);
@@ -172,7 +174,7 @@ public class RoomTests
 
         Play.Pick("Y5HandLampItem");
         Play.Click("Mains/Y5/Y5Switch");
-        Host.Frame();
+        Host.Run(0.4f);
         Assert.Null(Room("Y5/Y5Switch"));
         Assert.Null(Room("Y5/Y5Night"));
         Assert.Contains("Mains/Y5/Y5Night", Play.Record(5).deletePath);

@@ -123,6 +123,9 @@ public class UiTests
         Play.Click("Rate");
         PlayerPrefs.SetInt("Counts", 9);
         Play.Click("Clear");
+        Play.Click("ClearDataPanel(Clone)/No");
+        Play.Click("Clear");
+        Assert.Single(Play.Find("/Canvas/Panel").transform.Cast<Transform>(), t => t.name.StartsWith("ClearDataPanel"));
         Assert.True(Play.Find("ClearDataPanel(Clone)").activeSelf);
         Play.Click("ClearDataPanel(Clone)/Yes");
         Assert.Equal(0, PlayerPrefs.GetInt("Counts"));

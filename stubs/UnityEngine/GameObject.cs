@@ -261,6 +261,11 @@ namespace UnityEngine
             Host.invokes.RemoveAll(i => i.owner == this);
         }
 
+        public void CancelInvoke(string methodName)
+        {
+            Host.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
+        }
+
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             var co = new Coroutine { owner = this, routine = routine };

@@ -68,6 +68,18 @@ namespace UnityEngine
             Host.QueueDestroy(obj);
         }
 
+        /// <summary>Destroys the object once t seconds of game time have passed.</summary>
+        public static void Destroy(Object obj, float t)
+        {
+            float at = Time.time + t;
+            Action check = null;
+            check = () =>
+            {
+                if (Time.time >= at) Destroy(obj); else Host.Post(check);
+            };
+            Host.Post(check);
+        }
+
         public static T Instantiate<T>(T original) where T : Object
         {
             return (T)Instantiate((Object)original, null, true);
